@@ -29,9 +29,9 @@ public class UnlockableDoor : MonoBehaviour
         Destroy(lockedSpriteRef);
         // The unlocked icon is placed where the locked one was.
         Instantiate(unlockedSprite, transform.position + lockedIconPosition, unlockedSprite.transform.rotation);
-        // Moving the blocker far along z takes it out of the player's way while the object still
-        // exists.
-        transform.position = new Vector3(0f, 0f, -1000f);
+        // Moving the blocker far away in x and y, the plane that 2D physics works in, takes it out of
+        // the player's way while the object still exists.
+        transform.position = new Vector3(-1000f, -1000f, 0f);
     }
 
     public bool getLocked()

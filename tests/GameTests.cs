@@ -130,7 +130,7 @@ public class GameTests
     {
         Host host = Ready();
         string changes = host.Do("touch player doorblock1");
-        Assert.Equal("shown at (0, 0, -1000)", host.Look("doorblock1"));
+        Assert.Equal("shown at (-1000, -1000, 0)", host.Look("doorblock1"));
         Assert.Contains("lockedIcon(Clone) left", changes);
         Assert.Contains("unlockedIcon(Clone) appeared: shown at (14.3, 0.3, 0)", changes);
     }
@@ -148,7 +148,7 @@ public class GameTests
         Assert.Equal("Search dirty sewers to find the key...", host.Look("hintText"));
         Assert.Equal("shown at (14, 0, 0)", host.Look("doorblock1"));
         host.Do("touch player doorblock0");
-        Assert.Equal("shown at (0, 0, -1000)", host.Look("doorblock0"));
+        Assert.Equal("shown at (-1000, -1000, 0)", host.Look("doorblock0"));
     }
 
     [Fact]
@@ -172,7 +172,7 @@ public class GameTests
         host.Do("touch player ghost");
         Assert.Equal("shown at (0, 0, 0)", host.Look("player"));
         Assert.StartsWith("You touched a ghost...", host.Look("noteText"));
-        Assert.Equal("shown at (0, 0, -1000)", host.Look("doorblock0"));
+        Assert.Equal("shown at (-1000, -1000, 0)", host.Look("doorblock0"));
         host.Do("key c");
         Assert.Equal("", host.Look("noteText"));
         host.Do("touch player SearchableLocation1");
