@@ -85,7 +85,8 @@ public class GameController : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Escape))
+        // The win has stopped time, so a pause and resume must not start it again.
+        if (Input.GetKeyDown(KeyCode.Escape) && !gameWinPanel.activeSelf)
         {
             TogglePauseGame();
         }

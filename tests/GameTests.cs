@@ -188,6 +188,8 @@ public class GameTests
         Assert.StartsWith("shown", host.Look("gameWinPanel"));
         Assert.Contains("You escaped in 0.2", host.Look("endGameText"));
         string time = host.Look("timerText");
+        host.Do("key escape");
+        host.Do("key escape");
         host.Do("wait 1");
         Assert.Equal(time, host.Look("timerText"));
     }
