@@ -171,6 +171,8 @@ public class GameController : MonoBehaviour {
             UpdateComboLockKey(searchableLocations[x].itemValue);
         }
         viewingNote = true;
+        // The new loot text replaces a reset message that is still open.
+        playerNeedsToReset = false;
 
         // Counts looted items by type. Two "combo" notes show as "combo: 2".
         if (inventory.ContainsKey(itemType)) {

@@ -205,6 +205,9 @@ public class GameTests
         Assert.StartsWith("You are a cheater!", host.Look("noteText"));
         Assert.Equal("shown at (0, 0, 0)", host.Look("player"));
         Assert.StartsWith("hidden", host.Look("gameWinPanel"));
+        host.Do("touch player SearchableLocation1");
+        host.Do("key e");
+        Assert.StartsWith("Scratched on the pipe", host.Look("noteText"));
     }
 
     static void SetSlots(string first, string second, string third)
