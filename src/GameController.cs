@@ -129,7 +129,7 @@ public class GameController : MonoBehaviour {
         {
             // Read every frame while the win panel is open, so submit always uses the latest text
             // in the field.
-            playerName = userInputfield.text.ToString();
+            playerName = userInputfield.text;
         }
     }
 
