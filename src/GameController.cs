@@ -158,17 +158,17 @@ public class GameController : MonoBehaviour {
     /// </summary>
     public void Loot(char id)
     {
-        int x = int.Parse(id.ToString());
+        int index = int.Parse(id.ToString());
         // The location is marked searched before Die removes its component, so later proximity
         // checks still see it as searched.
-        searchableLocations[x].becomeSearched();
-        lastSearchedIndex = x;
-        string itemType = searchableLocations[x].itemType;
+        searchableLocations[index].becomeSearched();
+        lastSearchedIndex = index;
+        string itemType = searchableLocations[index].itemType;
         
         // for combo locks (look at hints)
         if (itemType == "combo")
         {
-            UpdateComboLockKey(searchableLocations[x].itemValue);
+            UpdateComboLockKey(searchableLocations[index].itemValue);
         }
         viewingNote = true;
         // The new loot text replaces a reset message that is still open.
@@ -180,7 +180,7 @@ public class GameController : MonoBehaviour {
         } else {
             inventory.Add(itemType, 1);
         }
-        searchableLocations[x].Die();
+        searchableLocations[index].Die();
         UpdateInventoryText();
     }
 
