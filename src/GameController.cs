@@ -85,8 +85,7 @@ public class GameController : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
-        // The win has stopped time, so a pause and resume must not start it again.
-        if (Input.GetKeyDown(KeyCode.Escape) && !gameWinPanel.activeSelf)
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             TogglePauseGame();
         }
@@ -136,6 +135,12 @@ public class GameController : MonoBehaviour {
     // toggles pause
     public void TogglePauseGame () 
     {
+        // The win has stopped time, so a pause and resume must not start it again.
+        if (gameWinPanel.activeSelf)
+        {
+            return;
+        }
+
         // resume
         if (paused == true)
         {
